@@ -6,15 +6,13 @@ public class TitleTests
     [Fact]
     public void SpaceLoadsTheLakeAndEscapeQuits()
     {
-        bool lakeLoaded = false;
-        PlayerLoop.scenes[0] = () => new GameObject("Menu").AddComponent<MenuManager>();
-        PlayerLoop.scenes[1] = () => lakeLoaded = true;
+        Scenes.Register();
         PlayerLoop.quit = false;
         PlayerLoop.Load(0);
         PlayerLoop.Run(0.1f);
-        Assert.False(lakeLoaded);
+        Assert.Null(Object.FindObjectOfType<GameManager>());
         PlayerLoop.Frame(KeyCode.Space);
-        Assert.True(lakeLoaded);
+        Assert.NotNull(Object.FindObjectOfType<GameManager>());
 
         PlayerLoop.Load(0);
         PlayerLoop.Frame(KeyCode.Escape);
