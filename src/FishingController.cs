@@ -131,9 +131,7 @@ public class FishingController : MonoBehaviour
                         {
                             indicator.Reset();
                             fishingUIAnimator.SetTrigger("Reset");
-                            // Allows one step past maxFishPos, so the rod can reach 6 when it
-                            // starts at 5.
-                            if (fishingRodPosition <= maxFishPos)
+                            if (fishingRodPosition < maxFishPos)
                             {
                                 fishingRodPosition++;
                             }
@@ -147,7 +145,7 @@ public class FishingController : MonoBehaviour
                     {
                         indicator.Reset();
                         fishingUIAnimator.SetTrigger("Reset");
-                        if (fishingRodPosition <= maxFishPos)
+                        if (fishingRodPosition < maxFishPos)
                         {
                             fishingRodPosition++;
                         }

@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) => PlayerLoop.destroyed.Add((GameObject)obj);
 
         public static T FindObjectOfType<T>() where T : Object =>
-            PlayerLoop.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            PlayerLoop.Components<T>().FirstOrDefault();
     }
 
     public class GameObject : Object

@@ -95,27 +95,23 @@ namespace UnityEngine
             routines.Add(routine);
         }
 
-        private static List<Behaviour> Running(bool started) =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Behaviour>()
-                .Where(b => b.enabled && b.started == started).ToList();
+        internal static IEnumerable<T> Components<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>();
+
+        private static List<T> Active<T>() where T : Behaviour => Components<T>().Where(c => c.enabled).ToList();
+
+        private static List<Behaviour> Running(bool started) => Active<Behaviour>().Where(b => b.started == started).ToList();
+
+        private static MethodInfo Message(Component component, string message) =>
+            component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
         /// <summary>Calls an engine message by name, private methods included.</summary>
-        internal static void Call(Component component, string message, params object[] arguments)
-        {
-            MethodInfo method = component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            method?.Invoke(component, arguments);
-        }
-
-        private static List<T> Active<T>() where T : Behaviour =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().Where(c => c.enabled).ToList();
+        internal static void Call(Component component, string message, params object[] arguments) =>
+            Message(component, message)?.Invoke(component, arguments);
 
         private static void Physics()
         {
             List<Collider2D> colliders = Active<Collider2D>();
-            foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody2D>())
-            {
-                body.Step();
-            }
+            foreach (Rigidbody2D body in Components<Rigidbody2D>()) body.Step();
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>(
                 from body in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() != null)
                 from trigger in colliders.Where(c => c.isTrigger && c.Overlaps(body))
@@ -132,7 +128,7 @@ namespace UnityEngine
         private static void Render()
         {
             RenderTexture image = new RenderTexture(1920, 1080) { content = "camera" };
-            foreach (Behaviour effect in Active<Behaviour>().Where(b => b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null))
+            foreach (Behaviour effect in Active<Behaviour>().Where(b => Message(b, "OnRenderImage") != null))
             {
                 RenderTexture output = new RenderTexture(image.width, image.height);
                 Call(effect, "OnRenderImage", image, output);
