@@ -33,7 +33,7 @@ public static class Scenes
         body.mass = 10;
         body.sharedMaterial = water;
         boat.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
-        AudioSource rowSource = boat.AddComponent<AudioSource>();
+        boat.AddComponent<AudioSource>();
         MovementController movement = boat.AddComponent<MovementController>();
         movement.water = water;
         movement.curve = new AnimationCurve(new Keyframe(0, 0.05f), new Keyframe(1, 0.1f), new Keyframe(2, 0.4f));
