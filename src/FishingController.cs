@@ -272,12 +272,12 @@ public class FishingController : MonoBehaviour
         int maxIterations = 0;
         while (maxIterations++ < 1000)
         {
-            // Hides the item picture so the shared canvas shows text only while talking.
-            itemImage.gameObject.SetActive(false);
             int randomIndex = Random.Range(0, fishingTalks.Count);
             Talk talk = fishingTalks[randomIndex];
             if (!thingsSaid.Contains(talk))
             {
+                // Hides the item picture so the shared canvas shows text only while talking.
+                itemImage.gameObject.SetActive(false);
                 thingsSaid.Add(talk);
                 itemText.text = talk.talk;
                 StartCoroutine(Talking());
@@ -293,11 +293,11 @@ public class FishingController : MonoBehaviour
         int maxIterations = 0;
         while (maxIterations++ < 1000)
         {
-            itemImage.gameObject.SetActive(false);
             int randomIndex = Random.Range(0, movingTalks.Count);
             Talk talk = movingTalks[randomIndex];
             if (!thingsSaid.Contains(talk))
             {
+                itemImage.gameObject.SetActive(false);
                 thingsSaid.Add(talk);
                 itemText.text = talk.talk;
                 StartCoroutine(Talking());
@@ -315,12 +315,12 @@ public class FishingController : MonoBehaviour
         int maxIterations = 0;
         while (maxIterations++ < 1000)
         {
-            itemImage.gameObject.SetActive(false);
             int randomIndex = Random.Range(0, stoppingTalks.Count);
             Talk talk = stoppingTalks[randomIndex];
             print(randomIndex);
             if (!thingsSaid.Contains(talk))
             {
+                itemImage.gameObject.SetActive(false);
                 thingsSaid.Add(talk);
                 itemText.text = talk.talk;
                 StartCoroutine(Talking());

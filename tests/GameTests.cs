@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -194,6 +195,14 @@ public class GameTests
             said[line] = fishing.itemText.text;
         }
         Assert.Equal(3, said.Distinct().Count());
+
+        // With every line said, nothing is said and the picture comes back as before.
+        PlayerLoop.Run(6.1f);
+        Get<List<Talk>>(fishing, "thingsSaid").AddRange(fishing.fishingTalks.Concat(fishing.movingTalks));
+        fishing.SayStarting();
+        fishing.SayMoveOn();
+        typeof(FishingController).GetMethod("SaySomething", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fishing, null);
+        Assert.True(fishing.itemImage.gameObject.activeSelf);
     }
 
     [Fact]
