@@ -182,7 +182,7 @@ public class FishingController : MonoBehaviour
                 int randomIndex = Random.Range(0, items.Count);
                 print("Random Index: " + randomIndex);
                 currentItem = items[randomIndex];
-                print((currentItem.name).ToString());
+                print(currentItem.name);
 
                 if (!fishedItems.Contains(currentItem))
                 {
@@ -192,8 +192,7 @@ public class FishingController : MonoBehaviour
                     // Item with ItemIndex 4 sets the score text to 1.
                     if (currentItem.ItemIndex == 4)
                     {
-                        fishScoreText.text = 1.ToString();
-                        break;
+                        fishScoreText.text = "1";
                     }
 
                     break;
@@ -333,9 +332,8 @@ public class FishingController : MonoBehaviour
 
     public void GoHome()
     {
-        Talk talk = goHomeTalk;
-        thingsSaid.Add(talk);
-        itemText.text = talk.talk;
+        thingsSaid.Add(goHomeTalk);
+        itemText.text = goHomeTalk.talk;
         StartCoroutine(Talking());
     }
 
