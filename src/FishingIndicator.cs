@@ -36,14 +36,11 @@ public class FishingIndicator : MonoBehaviour
     public void Reset()
     {
         print("Reset");
-        GameObject indicator = gameObject;
-        RectTransform rt = indicator.GetComponent<RectTransform>();
-        float posXChange = rt.localPosition.x;
-        posXChange = Random.Range(-150, 150);
-        rt.anchoredPosition = new Vector2(posXChange, 0);
-        float scaleXChange = rt.localScale.x;
-        scaleXChange = Random.Range(0.4f, 1f);
-        rt.localScale = new Vector3(scaleXChange, 1, 1);
+        RectTransform rt = GetComponent<RectTransform>();
+        float posX = Random.Range(-150, 150);
+        rt.anchoredPosition = new Vector2(posX, 0);
+        float scaleX = Random.Range(0.4f, 1f);
+        rt.localScale = new Vector3(scaleX, 1, 1);
 
     }
 
