@@ -176,8 +176,8 @@ public class FishingController : MonoBehaviour
         {
             // Draws until an item not yet fished is found; once every item in the pool is taken,
             // the loop gives up after 1000 tries and explore stays true.
-            int maxIterations1 = 0;
-            while (maxIterations1++ < 1000)
+            int tries = 0;
+            while (tries++ < 1000)
             {
                 int randomIndex = Random.Range(0, items.Count);
                 print("Random Index: " + randomIndex);
@@ -268,8 +268,8 @@ public class FishingController : MonoBehaviour
     /// </summary>
     void SaySomething()
     {
-        int maxIterations = 0;
-        while (maxIterations++ < 1000)
+        int tries = 0;
+        while (tries++ < 1000)
         {
             int randomIndex = Random.Range(0, fishingTalks.Count);
             Talk talk = fishingTalks[randomIndex];
@@ -289,8 +289,8 @@ public class FishingController : MonoBehaviour
 
     public void SayMoveOn()
     {
-        int maxIterations = 0;
-        while (maxIterations++ < 1000)
+        int tries = 0;
+        while (tries++ < 1000)
         {
             int randomIndex = Random.Range(0, movingTalks.Count);
             Talk talk = movingTalks[randomIndex];
@@ -311,8 +311,8 @@ public class FishingController : MonoBehaviour
     /// </summary>
     public void SayStarting()
     {
-        int maxIterations = 0;
-        while (maxIterations++ < 1000)
+        int tries = 0;
+        while (tries++ < 1000)
         {
             int randomIndex = Random.Range(0, stoppingTalks.Count);
             Talk talk = stoppingTalks[randomIndex];
