@@ -17,12 +17,12 @@ public class GameManager : MonoBehaviour
 
     public Animator fadeInOut;
 
-    private bool change1 = false;
-    private bool change2 = false;
-    private bool change3 = false;
-    private bool rowingActive1 = false;
-    private bool rowingActive2 = false;
-    private bool rowingActive3 = false;
+    private bool firstSpotReached = false;
+    private bool secondSpotReached = false;
+    private bool thirdSpotReached = false;
+    private bool leftFirstSpot = false;
+    private bool leftSecondSpot = false;
+    private bool goingHome = false;
 
 
     void Start()
@@ -41,53 +41,53 @@ public class GameManager : MonoBehaviour
         gameTime += Time.deltaTime;
 
         // Each arrival starts the next fishing phase; the flags make each spot trigger once.
-        if (movement.inDestination && !change1)
+        if (movement.inDestination && !firstSpotReached)
         {
 
             StartCoroutine(ChangeToFishing());
-            change1 = true;
+            firstSpotReached = true;
           
         }
 
-        else if(movement.inDestination && change1 && !change2)
+        else if(movement.inDestination && firstSpotReached && !secondSpotReached)
         {   
             StartCoroutine(ChangeToFishing());
-            change2 = true;
+            secondSpotReached = true;
             foreach (ParticleSystem mist in mists)
             {
                 mist.Stop();
             }
         }
 
-        else if (movement.inDestination && change1 && change2 && !change3)
+        else if (movement.inDestination && firstSpotReached && secondSpotReached && !thirdSpotReached)
         {
 
             StartCoroutine(ChangeToFishing());
-            change3 = true;
+            thirdSpotReached = true;
 
         }
 
-        if (change1 && fishingController.itemsFished == 4 && !rowingActive1)
+        if (firstSpotReached && fishingController.itemsFished == 4 && !leftFirstSpot)
         {
 
             print("Time to go further.");
-            rowingActive1 = true;
+            leftFirstSpot = true;
             StartCoroutine(ChangeToMovement());
 
         }
 
-       else if (change2 && fishingController.itemsFished == 8 && !rowingActive2)
+       else if (secondSpotReached && fishingController.itemsFished == 8 && !leftSecondSpot)
         {
-            rowingActive2 = true;
+            leftSecondSpot = true;
             print("Time to go further.");
             StartCoroutine(ChangeToMovement());
 
         }
 
         // Rows home once either the time limit is reached or 17 items are caught.
-        if ((gameTime >= timeLimit && !rowingActive3)|| fishingController.itemsFished == 17 && !rowingActive3)
+        if ((gameTime >= timeLimit && !goingHome)|| fishingController.itemsFished == 17 && !goingHome)
         {
-            rowingActive3 = true;
+            goingHome = true;
             print("Time to go home");
             foreach (ParticleSystem mist in mists)
             {
