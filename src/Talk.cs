@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A spoken line; index is not read by the shown code.
+/// A spoken line; no script reads index.
 /// </summary>
 public class Talk : MonoBehaviour
 {
